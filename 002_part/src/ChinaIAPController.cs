@@ -59,6 +59,7 @@ public class ChinaIAPController : MonoBehaviour
 
     public void InitController(string appId, string appKey)
     {
+        ChinaMobileBilling.Init(gameObject, appId, appKey);
     }
 
     public void OnInitFinish(string message)
@@ -120,6 +121,7 @@ public class ChinaIAPController : MonoBehaviour
 
     public void PingJNI()
     {
+        ChinaMobileBilling.Ping(gameObject);
     }
 
     public void OnPingCallback()
@@ -129,53 +131,58 @@ public class ChinaIAPController : MonoBehaviour
 
     public void ClearCache()
     {
+        ChinaMobileBilling.ClearCache();
     }
 
     public void EnableCache(bool enable)
     {
+        ChinaMobileBilling.CacheEnabled = enable;
     }
 
     public string GetDescriptions(int code)
     {
-        return String.Empty;
+        return ChinaMobileBilling.Reason(code);
     }
 
     public string GetReason(int code)
     {
-        return String.Empty;
+        return ChinaMobileBilling.Reason(code);
     }
 
     public string GetSDKVersion()
     {
-        return String.Empty;
+        return ChinaMobileBilling.Version;
     }
 
     public string Order(string payCode, int orderCount, bool nextCycle)
     {
-        return String.Empty;
+        return ChinaMobileBilling.Order(gameObject, payCode, orderCount);
     }
 
     public string Order(string payCode, int orderCount)
     {
-        return String.Empty;
+        return Order(payCode, orderCount, false);
     }
 
     public string Order(string payCode)
     {
-        return String.Empty;
+        return Order(payCode, 1);
     }
 
     public void Query(string payCode)
     {
-
+        Query(payCode, string.Empty);
     }
 
     public void Query(string payCode, string tradeId)
     {
+        ChinaMobileBilling.Query(gameObject, payCode, tradeId);
     }
 
     public void SetTimeout(int connTimeout, int dataTimeout)
     {
+        ChinaMobileBilling.ConnectTimeout = connTimeout;
+        ChinaMobileBilling.DataTimeout = dataTimeout;
     }
 
     private static Dictionary<string, string> ParseMessage(string message)

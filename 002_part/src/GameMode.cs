@@ -171,7 +171,7 @@ public class BetRaceTrackComponent : ATrackComponent
         {
             if (RaceRules.Ships[i] == RaceRules.Player)
             {
-                place = i;
+                place = RaceRules.Ships[i].Stats.Place;
                 RaceRules.Ships[i].Stats.Place = RaceRules.Ships.Length;
             }
         }

@@ -725,7 +725,7 @@ public class HUD : MonoBehaviour
 	{
 		// WorldPaid builds hide locked buttons; other builds keep them visible and route presses
 		// to the quick shop. Calling with true twice subscribes twice.
-		if(GameManager.Instance.GameDeployType == GameType.WorldPaid)
+		if(GameManager.Instance.GameDeployType == GameDeployType.WorldPaid)
 		{
 			gunButton.gameObject.SetActive( !hide );
 		}else{
@@ -740,7 +740,7 @@ public class HUD : MonoBehaviour
 	
 	public void HideRocketButton( bool hide )
 	{
-		if(GameManager.Instance.GameDeployType == GameType.WorldPaid)
+		if(GameManager.Instance.GameDeployType == GameDeployType.WorldPaid)
 		{
 			rocketsButton.gameObject.SetActive( !hide );
 		}else{
@@ -755,7 +755,7 @@ public class HUD : MonoBehaviour
 	
 	public void HideNitroButton( bool hide )
 	{
-		if(GameManager.Instance.GameDeployType == GameType.WorldPaid)
+		if(GameManager.Instance.GameDeployType == GameDeployType.WorldPaid)
 		{
 			nitroButton.gameObject.SetActive( !hide );
 		}else{
@@ -770,7 +770,7 @@ public class HUD : MonoBehaviour
 	
 	public void HideShieldButton( bool hide )
 	{
-		if(GameManager.Instance.GameDeployType == GameType.WorldPaid)
+		if(GameManager.Instance.GameDeployType == GameDeployType.WorldPaid)
 		{
 			shieldButton.gameObject.SetActive( !hide );
 		}else{
@@ -787,7 +787,7 @@ public class HUD : MonoBehaviour
 
     public void HideMinesButton( bool hide )
     {
-		if(GameManager.Instance.GameDeployType == GameType.WorldPaid)
+		if(GameManager.Instance.GameDeployType == GameDeployType.WorldPaid)
 		{
 			minesButton.gameObject.SetActive( !hide );
 		}else{

@@ -36,10 +36,12 @@ public class OllehStore : MonoBehaviour
 
     public void init()
     {
+        CarrierBilling.Olleh.Init();
     }
 
     public void purchase(string itemId)
     {
+        CarrierBilling.Olleh.OrderForApp(gameObject, appID, itemId);
     }
 
     void OnError(string error)

@@ -42,7 +42,7 @@ public class PadConectionActivator : MonoBehaviour
 
                             if (sprite.spriteName == "controller-R1")
                             {
-                                sprite.spriteName = "controller- RB";
+                                sprite.spriteName = "controller-RB";
                             }
                         }
                     }

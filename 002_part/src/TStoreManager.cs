@@ -38,10 +38,12 @@ public class TStoreManager : MonoBehaviour
 
     public void init()
     {
+        CarrierBilling.TStore.Init();
     }
 
     public void purchase(string itemId)
     {
+        CarrierBilling.TStore.OrderForApp(gameObject, appID, itemId);
     }
 
     void OnError(string error)

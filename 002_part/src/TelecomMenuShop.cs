@@ -51,6 +51,7 @@ public class TelecomMenuShop : MenuShop
         if (itemId == unlockGame.getID())
         {
             unlockGame.buy();
+            StillInTransaction = false;
         }
         else
         {

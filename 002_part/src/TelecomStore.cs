@@ -87,16 +87,20 @@ public class TelecomStore : MonoBehaviour
     public void init()
     {
         Debug.Log("Telecom init");
+        CarrierBilling.ChinaTelecom.Init();
     }
 
     public void purchase(string itemId)
     {
         Debug.Log("Telecom purchase");
+        processignPayment = true;
+        OrderNext(itemId);
     }
 
     void OrderNext(string itemId)
     {
         Debug.Log(string.Format("Telecom order next. ItemId = {0}. Item code = {1}", itemId, itemCodes[itemId]));
+        CarrierBilling.ChinaTelecom.Order(gameObject, itemCodes[itemId]);
     }
 
     public void Success(string itemId)

@@ -75,16 +75,23 @@ public class UnicomWrapper : MonoBehaviour
     public void init()
     {
         Debug.Log(string.Format("Unicom init"));
+        CarrierBilling.ChinaUnicom.Init();
     }
 
     public void purchase(string itemId)
     {
         Debug.Log(string.Format("Unicom purchase. Purchase item id = {1}. Ordered count = {0}", orderedItems.Count, itemId));
+        orderedItems.Add(itemId);
+        if (orderedItems.Count == 1)
+        {
+            OrderNext();
+        }
     }
 
     void OrderNext()
     {
         Debug.Log(string.Format("Unicom order next. Ordered count = {0}", orderedItems.Count));
+        CarrierBilling.ChinaUnicom.Order(gameObject, itemCodes[orderedItems[0]]);
     }
 
     void OnResultPurchase(string info)

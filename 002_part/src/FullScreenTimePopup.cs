@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A HUD part that the scene wires in; the scripts here use none of its members.
+/// </summary>
+public class FullScreenTimePopup : MonoBehaviour
+{
+}

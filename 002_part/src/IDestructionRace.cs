@@ -1,0 +1,4 @@
+public interface IDestructionRace
+{
+    PositionChecker FinalPositionchecker { get; }
+}

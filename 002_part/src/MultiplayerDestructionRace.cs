@@ -1,0 +1,7 @@
+public class MultiplayerDestructionRace : ARace, IDestructionRace
+{
+    public PositionChecker FinalPositionchecker
+    {
+        get { return PositionChecker.ByDestruction; }
+    }
+}

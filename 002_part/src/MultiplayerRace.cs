@@ -1,0 +1,7 @@
+public class MultiplayerRace : ARace
+{
+    public PositionChecker PositionChecker
+    {
+        get { return PositionChecker.ByRace; }
+    }
+}
