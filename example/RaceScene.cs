@@ -13,7 +13,8 @@ public class RaceScene
     public HUD Hud;
     public GameObject Prefabs;
 
-    public static RaceScene Build(RuntimePlatform platform)
+    // An online race starts connected to the game server.
+    public static RaceScene Build(RuntimePlatform platform, bool online = false)
     {
         Engine.SetPlatform(platform);
         var scene = new RaceScene();
@@ -24,6 +25,9 @@ public class RaceScene
         scene.Model = new RaceModel { RaceRules = scene.Race, CurrentTrackComponent = new BenchmarkTrackComponent(), SoftPrizes = new[] { 300, 200, 100 }, HardPrizes = new[] { 5, 0, 0 } };
         scene.Race.raceModel = scene.Model;
         scene.Manager.CurrentModel = scene.Model;
+        scene.Manager.multiplayer.IsActive = online;
+        if (online)
+            scene.Manager.server.Connect();
         scene.Prefabs = new GameObject("Prefabs");
         scene.Prefabs.SetActive(false);
 
