@@ -110,7 +110,7 @@ namespace UnityEngine
             PlayerPrefs.values.Clear();
             Application.platform = RuntimePlatform.WindowsPlayer;
             Application.loadedLevelName = "";
-            SetScreen(1280, 720, 96f);
+            SetScreen(800, 480, 240f);
             Social.ReportedScores.Clear();
             UICamera.selectedObject = null;
         }
