@@ -15,8 +15,6 @@ public abstract class UITweener : MonoBehaviour
     private float factor;
     private float direction = 1f;
 
-    public float Factor { get { return factor; } }
-
     public void Play(bool forward)
     {
         direction = forward ? 1f : -1f;
