@@ -11,6 +11,8 @@ public class RaceScene
     public PlayerShip Player;
     public Ship[] Ships;
     public HUD Hud;
+    public PadConectionActivator PadHints;
+    public MogaIOSControllerListner PadListener;
     public GameObject Prefabs;
 
     // An online race starts connected to the game server.
@@ -44,6 +46,18 @@ public class RaceScene
         scene.Hud.gameObject.SetActive(true);
         scene.Hud.QuickMenu.gameObject.SetActive(false);
         scene.Hud.show();
+
+        scene.PadHints = Add<PadConectionActivator>(scene.Hud.gameObject, "PadHints");
+        var l1 = Add<UISprite>(scene.PadHints.gameObject, "L1");
+        var r1 = Add<UISprite>(scene.PadHints.gameObject, "R1");
+        l1.spriteName = "controller-L1";
+        r1.spriteName = "controller-R1";
+        scene.PadHints.ObjectsToActivateWhenPadConnected = new[] { l1.gameObject, r1.gameObject };
+        if (platform == RuntimePlatform.IPhonePlayer)
+        {
+            scene.PadListener = Add<MogaIOSControllerListner>(null, "PadListener");
+            scene.PadListener.SplashScreenPrefab = Add<PausingSplashScreen>(scene.Prefabs, "PadSplash");
+        }
         return scene;
     }
 

@@ -146,9 +146,6 @@ public class ControlTests : EngineTest
     {
         var scene = RaceScene.Build(RuntimePlatform.IPhonePlayer);
         var settings = scene.Manager.settings;
-        var listener = new GameObject("listener").AddComponent<MogaIOSControllerListner>();
-        var splash = new GameObject("splash").Under(scene.Prefabs).AddComponent<PausingSplashScreen>();
-        listener.SplashScreenPrefab = splash;
         Engine.Run(1f);
         Assert.Equal(4, settings.controls.Count);
         Engine.SetJoystickNames("pad");
@@ -172,12 +169,8 @@ public class ControlTests : EngineTest
     {
         var scene = RaceScene.Build(RuntimePlatform.WindowsPlayer);
         scene.Manager.settings.CurrentControl = 1;
-        var l1 = new GameObject("L1").AddComponent<UISprite>();
-        var r1 = new GameObject("R1").AddComponent<UISprite>();
-        l1.spriteName = "controller-L1";
-        r1.spriteName = "controller-R1";
-        var activator = new GameObject("activator").AddComponent<PadConectionActivator>();
-        activator.ObjectsToActivateWhenPadConnected = new[] { l1.gameObject, r1.gameObject };
+        var l1 = scene.PadHints.ObjectsToActivateWhenPadConnected[0].GetComponent<UISprite>();
+        var r1 = scene.PadHints.ObjectsToActivateWhenPadConnected[1].GetComponent<UISprite>();
         Engine.Step(0.1f);
         Assert.False(l1.gameObject.activeSelf || r1.gameObject.activeSelf);
         Engine.SetJoystickNames("pad");
