@@ -68,10 +68,8 @@ public class RaceScene
         var hud = root.AddComponent<HUD>();
         hud.mainPanel = Add<UIPanel>(root, "MainPanel");
         var panel = hud.mainPanel.gameObject;
-        hud.LeftButtonsAnchor = new GameObject("LeftAnchor");
-        hud.LeftButtonsAnchor.transform.parent = panel.transform;
-        hud.RightButtonsAnchor = new GameObject("RightAnchor");
-        hud.RightButtonsAnchor.transform.parent = panel.transform;
+        hud.LeftButtonsAnchor = new GameObject("LeftAnchor").Under(panel);
+        hud.RightButtonsAnchor = new GameObject("RightAnchor").Under(panel);
         hud.leftTurn = Add<HUDButton>(panel, "LeftTurn");
         hud.rightTurn = Add<HUDButton>(panel, "RightTurn");
         hud.brakeButton = Add<HUDButton>(panel, "Brake");
