@@ -4,13 +4,12 @@
 /// </summary>
 public class AiControl : IControl
 {
-    private readonly Ship ship;
     private SensitivityHandler onSensitivityEvent = null;
     private float sensitivity = 1.0f;
 
+    // Each computer ship gets its own control; steering it along the track would need the ship.
     public AiControl(Ship ship)
     {
-        this.ship = ship;
     }
 
     public void init() { }

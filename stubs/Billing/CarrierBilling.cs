@@ -16,10 +16,10 @@ public class CarrierBilling
 
     /// <summary>Set only by a test: the next order is paid.</summary>
     public bool PaysNext;
-    public bool Initialized;
     public readonly List<string> Orders = new List<string>();
 
-    public void Init() { Initialized = true; }
+    // Nothing to set up here.
+    public void Init() { }
 
     private bool Charge(string item)
     {

@@ -26,7 +26,6 @@ public class ServerUser
 
 public class MultiplayerGame
 {
-    public bool InGame;
-
-    public void ExitGame() { InGame = false; }
+    // No game is joined through this stand-in, so there is nothing to leave.
+    public void ExitGame() { }
 }

@@ -29,7 +29,7 @@ namespace UnityEngine
             messages.Clear();
             foreach (var message in pending)
                 message();
-            var live = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<MonoBehaviour>().Where(b => b.awoken).ToList();
+            var live = LiveBehaviours();
             foreach (var behaviour in live.Where(b => b.enabled && !b.started))
             {
                 behaviour.started = true;
@@ -57,8 +57,14 @@ namespace UnityEngine
 
         public static void Focus(bool focus)
         {
-            foreach (var behaviour in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<MonoBehaviour>().ToList())
+            foreach (var behaviour in LiveBehaviours())
                 Call(behaviour, "OnApplicationFocus", focus);
+        }
+
+        // The awoken scripts on active objects, as they are at the call.
+        private static List<MonoBehaviour> LiveBehaviours()
+        {
+            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<MonoBehaviour>().Where(b => b.awoken).ToList();
         }
 
         public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
