@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The in-race shop window; releasing its close button hides it.
+/// The in-race shop window. The race is paused while it is open; releasing its close button hides
+/// it, and the HUD resumes the race.
 /// </summary>
 public class QuickShop : MonoBehaviour
 {
@@ -16,5 +17,11 @@ public class QuickShop : MonoBehaviour
     private void Awake()
     {
         CloseButton.OnButtonUp += () => Show = false;
+    }
+
+    private void OnEnable()
+    {
+        if (!GameManager.Instance.CurrentModel.RaceRules.IsPaused)
+            GameManager.Instance.CurrentModel.RaceRules.pause();
     }
 }
