@@ -1,5 +1,5 @@
 /// <summary>
-/// The player's ship: hands its HUD to its control and shows its speed there.
+/// The player's ship: hands its HUD to its control and shows its speed and energy there.
 /// </summary>
 public class PlayerShip : Ship
 {
@@ -15,5 +15,6 @@ public class PlayerShip : Ship
     {
         base.Update();
         Hud.setSpeed((int)Speed, MaxSpeed);
+        Hud.setEnergy(ShipEnergy.Energy);
     }
 }
