@@ -1,5 +1,5 @@
 // Stand-in for NGUI 2's tweens and input glue: UITweener, TweenAlpha, TweenScale, UIButtonTween,
-// UICamera and NGUITools. Tweens run in Update on scaled time.
+// UICamera and NGUITools. Tweens run in Update on real time, ignoring timeScale, as NGUI 2's do.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -37,7 +37,7 @@ public abstract class UITweener : MonoBehaviour
 
     private void Update()
     {
-        factor += direction * (duration > 0f ? Time.deltaTime / duration : 1f);
+        factor += direction * (duration > 0f ? Time.realDeltaTime / duration : 1f);
         if (style == Style.Loop && factor > 1f)
             factor -= 1f;
         else if (style == Style.PingPong && (factor > 1f || factor < 0f))

@@ -23,6 +23,7 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = seconds * Time.timeScale;
             Time.realtimeSinceStartup += seconds;
+            Time.realDeltaTime = seconds;
             Time.timeSinceLevelLoad += Time.deltaTime;
             scaledTime += Time.deltaTime;
             var pending = messages.ToArray();
@@ -107,7 +108,7 @@ namespace UnityEngine
             frame = 0;
             scaledTime = 0f;
             Time.timeScale = 1f;
-            Time.deltaTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0f;
+            Time.deltaTime = Time.realDeltaTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0f;
             Input.axes.Clear();
             Input.buttons.Clear();
             Input.keys.Clear();

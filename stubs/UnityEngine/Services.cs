@@ -13,6 +13,8 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static float timeSinceLevelLoad { get; internal set; }
+        // The frame's real length, which the NGUI stand-in's tweens run on.
+        internal static float realDeltaTime;
     }
 
     public static class Input
