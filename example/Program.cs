@@ -1,5 +1,5 @@
 // Starts the race scene on the platform given (keyboard, android or iphone) and runs 3 seconds of
-// it with the right key and nitro held, or the HUD's right turn button pressed.
+// it with the right key, throttle and nitro held, or the HUD's right turn button pressed.
 using System;
 using UnityEngine;
 
@@ -14,6 +14,7 @@ public static class Program
         if (platform == RuntimePlatform.WindowsPlayer)
         {
             Engine.SetAxis("Horizontal", 1f);
+            Engine.SetAxis("Vertical", 1f);
             Engine.SetButton("Nitro", true);
         }
         else

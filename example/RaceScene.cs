@@ -132,7 +132,12 @@ public class RaceScene
         hud.pauseButton.gameObject.AddComponent<UIButtonTween>().tweenTarget = menu;
 
         hud.QuickRespawnPanel = Add<UIPanel>(root, "QuickRespawnPanel");
-        Fade(Add<UISprite>(hud.QuickRespawnPanel.gameObject, "Background").gameObject).to = 1f;
+        // Hidden until the panel is shown: its background fades in from no alpha.
+        var background = Add<UISprite>(hud.QuickRespawnPanel.gameObject, "Background");
+        background.alpha = 0f;
+        var fadeIn = Fade(background.gameObject);
+        fadeIn.from = 0f;
+        fadeIn.to = 1f;
 
         hud.SingleRaceSummary = Summary<SingleRaceSummaryWindow>(root, prefabs, "SingleRaceSummary");
         hud.TimeTrialRaceSummary = Summary<TimeTrialRaceSummaryWindow>(root, prefabs, "TimeTrialSummary");
