@@ -20,9 +20,10 @@ public class HudTests : EngineTest
         hud.setSpeed(100, 200);
         Assert.Equal("345", hud.speedLabel.Label.text);
         Assert.Equal(0.5f, hud.speedBar.GetComponent<UIFilledSprite>().fillAmount);
-        hud.setEnergy(50);
-        Assert.Equal("50", hud.energyLabel.Label.text);
-        Assert.Equal(0.5f, hud.energyBar.GetComponent<UIFilledSprite>().fillAmount);
+        scene.Player.ShipEnergy.HitByGun(30);
+        Engine.Step(0.05f);
+        Assert.Equal("70", hud.energyLabel.Label.text);
+        Assert.Equal(0.7f, hud.energyBar.GetComponent<UIFilledSprite>().fillAmount);
 
         hud.setCounting(3);
         var fade = hud.counting.GetComponent<TweenAlpha>();
@@ -104,6 +105,17 @@ public class HudTests : EngineTest
         hud.ForceUnpause();
         Assert.False(scene.Race.IsPaused || hud.InPause());
         Assert.False(hud.QuickMenu.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void QuickShopButtonPausesUntilTheShopCloses()
+    {
+        Click(hud.QuickShopButton);
+        Assert.True(hud.QuickShop.Show && scene.Race.IsPaused);
+        Assert.Equal(0f, Time.timeScale);
+        Click(hud.QuickShop.CloseButton);
+        Assert.False(hud.QuickShop.Show || scene.Race.IsPaused);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -191,12 +203,15 @@ public class HudTests : EngineTest
 
         ARace.KEEP_PAUSING = true;
         Time.timeScale = 0f;
-        var fade = hud.QuickRespawnPanel.GetComponentsInChildren<TweenAlpha>().Single();
+        var background = hud.QuickRespawnPanel.GetComponentsInChildren<UISprite>().Single();
         hud.ShowRespawnPanel();
-        Assert.True(fade.enabled);
+        Engine.Run(1.1f);
+        Assert.Equal(1f, background.alpha);
         hud.HideRespawnPanel();
         Assert.False(ARace.KEEP_PAUSING);
         Assert.Equal(1f, Time.timeScale);
+        Engine.Run(1.1f);
+        Assert.Equal(0f, background.alpha);
     }
 
     [Fact]
