@@ -36,6 +36,15 @@ public class ShopTests : EngineTest
     }
 
     [Theory]
+    [InlineData(GameDeployType.ChinaTelecom, "1,2,3,4,5,6,7,unlock_game")]
+    [InlineData(GameDeployType.ChinaUnicom, "1,2,3,4,5,6,7")]
+    [InlineData(GameDeployType.TStore, "1,2,3,4,5,6,7,unlock_game,unlock_levels")]
+    public void MenuShopOffersWhatItsBillingSells(GameDeployType type, string items)
+    {
+        Assert.Equal(items, string.Join(",", MenuShop(type).Items.Select(i => i.getID())));
+    }
+
+    [Theory]
     [InlineData(GameDeployType.ChinaTelecom)]
     [InlineData(GameDeployType.ChinaUnicom)]
     [InlineData(GameDeployType.TStore)]

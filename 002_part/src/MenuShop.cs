@@ -2,7 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The menu's shop: the diamond packs, unlocking the game and all levels, paid through the
-/// platform store one transaction at a time.
+/// platform store one transaction at a time. The China carriers' shops offer only what their
+/// billing sells: China Telecom the packs and the game unlock, China Unicom the packs.
 /// </summary>
 [System.Serializable]
 public class MenuShop : ShopWrapper
@@ -25,8 +26,11 @@ public class MenuShop : ShopWrapper
             AllowedMoneys.Add(id);
         }
         unlockGame = new UnlockGameItem { id = "unlock_game", shopManager = this };
+        if (this is UnicomMenuShop)
+            return;
         items.Add(unlockGame);
-        items.Add(new UnlockLevelsItem { id = "unlock_levels", shopManager = this });
+        if (!(this is TelecomMenuShop))
+            items.Add(new UnlockLevelsItem { id = "unlock_levels", shopManager = this });
     }
 
     public override void buyItem(string itemId)
