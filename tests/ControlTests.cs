@@ -164,10 +164,12 @@ public class ControlTests : EngineTest
         Assert.Equal(1, settings.CurrentControl);
     }
 
-    [Fact]
-    public void PadHintsShowWhileAPadIsConnected()
+    [Theory]
+    [InlineData(RuntimePlatform.WindowsPlayer)]
+    [InlineData(RuntimePlatform.OSXPlayer)]
+    public void PadHintsShowWhileAPadIsConnected(RuntimePlatform platform)
     {
-        var scene = RaceScene.Build(RuntimePlatform.WindowsPlayer);
+        var scene = RaceScene.Build(platform);
         scene.Manager.settings.CurrentControl = 1;
         var l1 = scene.PadHints.ObjectsToActivateWhenPadConnected[0].GetComponent<UISprite>();
         var r1 = scene.PadHints.ObjectsToActivateWhenPadConnected[1].GetComponent<UISprite>();

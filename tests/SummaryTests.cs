@@ -237,13 +237,16 @@ public class SummaryTests : EngineTest
         kill.RaceRules = destruction;
         hornet.Stats.Frag = 4;
         scene.Player.Stats.Frag = 2;
+        drone.Stats.Frag = 1;
+        drone.Stats.WasPlayerDisconnected = true;
         var other = scene.Hud.VesrusRaceSummary;
         other.gameObject.SetActive(true);
         other.Show(destruction, () => { });
+        Assert.Equal("Drone disconnected", other.NamesGrid.GetComponentsInChildren<SingleRaceSummaryPlace>().Last().NameLabel.text);
         hornet.Stats.Frag = 9;
         Click(other.ContinueBtn);
         Assert.Equal(new[] { "Hornet", "Player", "Drone" }, kill.results.Select(r => r.Name));
-        Assert.Equal(new[] { 4, 2, 0 }, kill.results.Select(r => r.Frag));
+        Assert.Equal(new[] { 4, 2, 1 }, kill.results.Select(r => r.Frag));
         Assert.True(kill.playerResults.IsPlayer);
     }
 }

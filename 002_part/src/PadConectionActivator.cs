@@ -63,10 +63,10 @@ public class PadConectionActivator : MonoBehaviour
             // The wait comes before the first check, so hints stay hidden for at least one second
             // after Start.
             yield return new WaitForSeconds(1);
-            // Polls only while the current scheme is PadControllerControl. With any other scheme,
-            // the hint state stays as it was.
+            // Polls only while the current scheme is PadControllerControl or PadControllerControlMac.
+            // With any other scheme, the hint state stays as it was.
             if ((GameManager.Instance.settings.CurrentControlScheme is PadControllerControl) || 
-                ( GameManager.Instance.settings.CurrentControlScheme is PadControllerControl)) 
+                ( GameManager.Instance.settings.CurrentControlScheme is PadControllerControlMac)) 
             {
                 bool padConnected = false;
                 if (Application.platform != RuntimePlatform.Android)

@@ -585,7 +585,9 @@ public class SingleRaceSummaryWindow : MonoBehaviour
                 !(ship is PlayerShip))
             {
                 // Remote ships that are still racing rebuild the whole grid on their next lap
-                // change. Their row stays blank until then.
+                // change. Their row stays blank until then. The handler is removed first, so a
+                // rebuild leaves each ship with one.
+                ship.Stats.LapChangeEvent -= RefreshGridForMultiplayer;
                 ship.Stats.LapChangeEvent += RefreshGridForMultiplayer;
                 ship.Stats.IsTimeForced = false;
 
@@ -659,6 +661,7 @@ public class SingleRaceSummaryWindow : MonoBehaviour
 
             if (!(ship.Stats.IsRaceCompleted) && !(ship is PlayerShip))
             {
+                ship.Stats.LapChangeEvent -= RefreshGridForDestruction;
                 ship.Stats.LapChangeEvent += RefreshGridForDestruction;
                 imax++;
             }
@@ -697,9 +700,16 @@ public class SingleRaceSummaryWindow : MonoBehaviour
             }
         }
 
+        // Disconnected ships that finished get their rows after the shown ones, as the last places;
+        // their kill count is frozen as well, so FillKillMathRankingSummary finds their rows.
         for (int i = 0; i < disconnectedShips.Count; i++)
         {
+            GameObject newObj = NGUITools.AddChild(NamesGrid.gameObject, PlacePrefab);
+            newObj.name = actualPlace.ToString("D2");
+            placesSummary.Add(disconnectedShips[i], newObj.GetComponent<SingleRaceSummaryPlace>());
             SingleRaceSummaryPlace place = placesSummary[disconnectedShips[i]];
+            place.PlaceLabel.text = string.Format("{0}.", ++actualPlace);
+            place.killsOnEnd = disconnectedShips[i].Stats.Frag;
             place.NameLabel.SetLocalizedText(DisconnectedInfoKey, disconnectedShips[i].name);
             place.TimeLabel.text = "-";
         }
