@@ -109,8 +109,9 @@ public class FloatingJoyRightControl : IControl
         this.hud = hud;
         hud.buttonShow(false);
         hud.ButtonsOnRight();
-        // This mirrors the left joystick scheme: buttons on the right and the right floating
-        // joystick enabled. CurrentJoystick must be valid before turning() runs.
+        // This mirrors the left joystick scheme: the hidden turn buttons on the right, the action
+        // buttons on the left and the right floating joystick enabled. CurrentJoystick must be
+        // valid before turning() runs.
         hud.EnableRightFloatingJoystick();
     }
     public SensitivityHandler OnSensitivityEvent 

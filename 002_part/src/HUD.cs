@@ -1058,7 +1058,7 @@ public class HUD : MonoBehaviour
 			StopCoroutine("ShowSplash");
 			CurrentSplash = gunSplashes[_CurrentSplashIndex];
 			CurrentSplash.SetActive(true);
-			StartCoroutine(ShowSplash(GunSplashFadeOutTime));
+			StartCoroutine("ShowSplash", GunSplashFadeOutTime);
 		}
 	}
 
@@ -1087,7 +1087,7 @@ public class HUD : MonoBehaviour
 			StopCoroutine("ShowSplash");
 			CurrentSplash = rocketSplashes[_CurrentRocketSplashIndex];
 			CurrentSplash.SetActive(true);
-			StartCoroutine(ShowSplash(RocketSplashFadeOutTime));
+			StartCoroutine("ShowSplash", RocketSplashFadeOutTime);
 		}
 	}
 	

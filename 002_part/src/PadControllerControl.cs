@@ -19,12 +19,12 @@ public class PadControllerControl : IControl
     // Turning value
     public float turning() 
     {
-         // Stick and D-pad are each clamped separately and then added, with the hud counted twice,
-         // so the result can reach 2 × sensitivity. For example, (1 + 1) × 0.75 = 1.5. Max with a
+         // Stick (with the hud) and D-pad are each clamped separately and then added, so the
+         // result can reach 2 × sensitivity. For example, (1 + 1) × 0.75 = 1.5. Max with a
          // single argument returns it unchanged.
          return Mathf.Max(
             Mathf.Clamp(Input.GetAxis("Horizontal") + hud.turning(), -1f, 1f) * sensitivity +
-            Mathf.Clamp(Input.GetAxis("D-Pad Horizontal") + hud.turning(), -1f, 1f) * sensitivity             
+            Mathf.Clamp(Input.GetAxis("D-Pad Horizontal"), -1f, 1f) * sensitivity             
         );
     }
     // Accelerating

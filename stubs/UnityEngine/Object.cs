@@ -133,16 +133,28 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            var running = new Routine { iterator = routine };
+            return StartCoroutine(routine, null);
+        }
+
+        /// <summary>Starts the coroutine method of that name with one argument; only such can be stopped by name.</summary>
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return StartCoroutine((IEnumerator)method.Invoke(this, new[] { value }), methodName);
+        }
+
+        private Coroutine StartCoroutine(IEnumerator routine, string methodName)
+        {
+            var running = new Routine { iterator = routine, name = methodName };
             routines.Add(running);
             Engine.Resume(this, running);
             return new Coroutine();
         }
 
-        /// <summary>Stops the running coroutines made by the iterator method of that name.</summary>
+        /// <summary>Stops the running coroutines started by the name of that method, as Unity does.</summary>
         public void StopCoroutine(string methodName)
         {
-            routines.RemoveAll(r => r.iterator.GetType().Name.StartsWith("<" + methodName + ">"));
+            routines.RemoveAll(r => r.name == methodName);
         }
 
         public void StopAllCoroutines() { routines.Clear(); }
@@ -153,6 +165,7 @@ namespace UnityEngine
     internal class Routine
     {
         internal IEnumerator iterator;
+        internal string name;
         internal int frame;
         internal float time;
     }
