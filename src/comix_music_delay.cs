@@ -1,10 +1,11 @@
-[global::System.Serializable]
-public class comix_music_delay : global::UnityEngine.MonoBehaviour {
-public comix_music_delay() {
-}
-public global::System.Collections.IEnumerator Start() {
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class comix_music_delay : MonoBehaviour {
+public IEnumerator Start() {
     // Waits in scaled time, so a Time.timeScale of zero holds playback indefinitely.
-    yield return new global::UnityEngine.WaitForSeconds(7.1f);
+    yield return new WaitForSeconds(7.1f);
     this.audio.Play();
 }
 }

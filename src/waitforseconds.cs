@@ -1,12 +1,13 @@
-[global::System.Serializable]
-public class waitforseconds : global::UnityEngine.MonoBehaviour {
-public waitforseconds() {
-}
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class waitforseconds : MonoBehaviour {
 /// <summary>
 /// Unity runs an IEnumerator Start as a coroutine, so nothing calls it.
 /// </summary>
-public global::System.Collections.IEnumerator Start() {
-    yield return new global::UnityEngine.WaitForSeconds(6.52f);
+public IEnumerator Start() {
+    yield return new WaitForSeconds(6.52f);
     this.audio.Play();
 }
 }
