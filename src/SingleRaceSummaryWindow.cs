@@ -77,11 +77,11 @@ public class SingleRaceSummaryWindow : MonoBehaviour
                 {
                     if (GameManager.Instance.CurrentModel is ChinaSpeedMatchModel)
                     {
-                        FillSpeedMathRankingSummary(race);
+                        FillSpeedMatchRankingSummary(race);
                     }
                     else if (GameManager.Instance.CurrentModel is ChinaKillMatchModel)
                     {
-                        FillKillMathRankingSummary(race);
+                        FillKillMatchRankingSummary(race);
                     }
                 }
                 // Load next race
@@ -141,8 +141,8 @@ public class SingleRaceSummaryWindow : MonoBehaviour
         AddedHard.text = string.Format("+{0}", addedHard);
         // In DEBUG the total is written raw. Otherwise the "N0" format groups digits for the
         // current culture, so 12345 shows as "12,345" in an English culture.
-        TotalSoft.text = GameManager.Instance.player.SmallPoints.ToString(GameManager.Instance.GameDeployType == global::GameDeployType.DEBUG ? string.Empty: "N0");
-        TotalHard.text = GameManager.Instance.player.BigPoints.ToString(GameManager.Instance.GameDeployType == global::GameDeployType.DEBUG ? string.Empty : "N0");
+        TotalSoft.text = GameManager.Instance.player.SmallPoints.ToString(GameManager.Instance.GameDeployType == GameDeployType.DEBUG ? string.Empty: "N0");
+        TotalHard.text = GameManager.Instance.player.BigPoints.ToString(GameManager.Instance.GameDeployType == GameDeployType.DEBUG ? string.Empty : "N0");
 
         // Standings
         #region Wyswietlanie standings
@@ -231,11 +231,11 @@ public class SingleRaceSummaryWindow : MonoBehaviour
                 {
                     if (GameManager.Instance.CurrentModel is ChinaSpeedMatchModel)
                     {
-                        FillSpeedMathRankingSummary(crace);
+                        FillSpeedMatchRankingSummary(crace);
                     }
                     else if (GameManager.Instance.CurrentModel is ChinaKillMatchModel)
                     {
-                        FillKillMathRankingSummary(crace);
+                        FillKillMatchRankingSummary(crace);
                     }
                 }
                 if (ccallback != null)
@@ -575,7 +575,7 @@ public class SingleRaceSummaryWindow : MonoBehaviour
 
             SingleRaceSummaryPlace place = newObj.GetComponent<SingleRaceSummaryPlace>();
 
-            // The row is stored for each ship. FillSpeedMathRankingSummary later reads timeOnEnd
+            // The row is stored for each ship. FillSpeedMatchRankingSummary later reads timeOnEnd
             // from it for finished ships.
             placesSummary.Add(shipsArray[i], place);
 
@@ -684,14 +684,14 @@ public class SingleRaceSummaryWindow : MonoBehaviour
 
                     place.PlaceLabel.text = ship is PlayerShip ? string.Format("[{0}]{1}[-]", PlayerLabelColor, string.Format("{0}.", actualPlace + 1)) : string.Format("{0}.", actualPlace + 1);
 
-                    int raceTime = ship.Stats.Frag;
+                    int kills = ship.Stats.Frag;
 
                     string shipName = CutNameLength(ship.name, 15);
 
-                    place.TimeLabel.text = ship is PlayerShip ? string.Format("[{0}]{1}[-]", PlayerLabelColor, raceTime.ToString()) : raceTime.ToString();
-                    // The kill count is frozen here so that FillKillMathRankingSummary reports
+                    place.TimeLabel.text = ship is PlayerShip ? string.Format("[{0}]{1}[-]", PlayerLabelColor, kills.ToString()) : kills.ToString();
+                    // The kill count is frozen here so that FillKillMatchRankingSummary reports
                     // what was displayed.
-                    place.killsOnEnd = raceTime;
+                    place.killsOnEnd = kills;
 
                     place.NameLabel.text = ship is PlayerShip ? string.Format("[{0}]{1}[-]", PlayerLabelColor, shipName) : shipName;
 
@@ -701,13 +701,13 @@ public class SingleRaceSummaryWindow : MonoBehaviour
         }
 
         // Disconnected ships that finished get their rows after the shown ones, as the last places;
-        // their kill count is frozen as well, so FillKillMathRankingSummary finds their rows.
+        // their kill count is frozen as well, so FillKillMatchRankingSummary finds their rows.
         for (int i = 0; i < disconnectedShips.Count; i++)
         {
             GameObject newObj = NGUITools.AddChild(NamesGrid.gameObject, PlacePrefab);
             newObj.name = actualPlace.ToString("D2");
-            placesSummary.Add(disconnectedShips[i], newObj.GetComponent<SingleRaceSummaryPlace>());
-            SingleRaceSummaryPlace place = placesSummary[disconnectedShips[i]];
+            SingleRaceSummaryPlace place = newObj.GetComponent<SingleRaceSummaryPlace>();
+            placesSummary.Add(disconnectedShips[i], place);
             place.PlaceLabel.text = string.Format("{0}.", ++actualPlace);
             place.killsOnEnd = disconnectedShips[i].Stats.Frag;
             place.NameLabel.SetLocalizedText(DisconnectedInfoKey, disconnectedShips[i].name);
@@ -802,7 +802,7 @@ public class SingleRaceSummaryWindow : MonoBehaviour
     /// Rebuilds the speed-match results from the final order. The kill-match model is marked as
     /// already sent, so only this model's results go out.
     /// </summary>
-    private void FillSpeedMathRankingSummary(ARace race)
+    private void FillSpeedMatchRankingSummary(ARace race)
     {
         GameManager.Instance.multiplayer.killMatch.wasSend = true;
         ChinaSpeedMatchModel resultModel = GameManager.Instance.multiplayer.speedMatch;
@@ -835,7 +835,7 @@ public class SingleRaceSummaryWindow : MonoBehaviour
     /// Same pattern as the speed match, but the ships are ranked by kills from most to fewest, and
     /// finished ships use the kill count frozen on their row.
     /// </summary>
-    private void FillKillMathRankingSummary(ARace race)
+    private void FillKillMatchRankingSummary(ARace race)
     {
         GameManager.Instance.multiplayer.speedMatch.wasSend = true;
         ChinaKillMatchModel resultModel = GameManager.Instance.multiplayer.killMatch;
@@ -848,11 +848,11 @@ public class SingleRaceSummaryWindow : MonoBehaviour
         {
             int frag = shipsArray[i].Stats.IsRaceCompleted ? placesSummary[shipsArray[i]].killsOnEnd : shipsArray[i].Stats.Frag;
 
-            var resultSpeed = new ChinaKillMatchModel.RaceResultsK(shipsArray[i].name, frag, shipsArray[i].Stats.Place, shipsArray[i].isPlayer);
-            resultModel.results.Add(resultSpeed);
+            var resultKills = new ChinaKillMatchModel.RaceResultsK(shipsArray[i].name, frag, shipsArray[i].Stats.Place, shipsArray[i].isPlayer);
+            resultModel.results.Add(resultKills);
             if (shipsArray[i].isPlayer)
             {
-                resultModel.playerResults = resultSpeed;
+                resultModel.playerResults = resultKills;
             }
 
         }
