@@ -371,8 +371,7 @@ public class HUD : MonoBehaviour
 
     public void setEnergy(int energy)
     {
-        // If energy and MaxValue are both int this is integer division: 50/100 gives 0, so the
-        // label shows 0 until energy reaches max.
+        // MaxValue is a float, so the label shows the share of the bar: 50 of 100 shows 50.
         energyLabel.setText(Mathf.RoundToInt(energy / energyBar.MaxValue * 100));
         energyBar.setBarValue(energy);
     }

@@ -16,7 +16,7 @@ public class HUDBar : MonoBehaviour
 	public void setBarValue(int barValue)
 	{
 		// Whole numbers are scaled against MaxValue, so 50 of 100 fills half.
-		setBarValue((float)barValue / MaxValue);
+		setBarValue(barValue / MaxValue);
 	}
 
 	public void setBarValue(float barValue)
@@ -37,7 +37,7 @@ public class HUDBar : MonoBehaviour
 
 	public void StopFlashing()
 	{
-		if (!(_alphaTweener == null) && !(sprite == null))
+		if (_alphaTweener != null && sprite != null)
 		{
 			_alphaTweener.enabled = false;
 			// Disabling the tween can stop alpha mid-fade, so restore full visibility.
